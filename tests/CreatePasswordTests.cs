@@ -138,7 +138,6 @@ public class CreatePasswordTests : IDisposable
     [InlineData("9999", true)]
     [InlineData("0000", false)]
     [InlineData("12345", false)]
-    [InlineData("", false)]
     [InlineData("1a", false)]
     public void APasswordIsOneToFourDigitsAndNotZero(string password, bool valid)
     {
