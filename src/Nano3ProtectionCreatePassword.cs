@@ -48,9 +48,7 @@ namespace Nano3Protection
             // restored only at the end after the dialog thread has been joined.
             nano3ProtectionManager.SuspendParameterSynchro();
 
-            DeferredCloseDialogBox.ModalParam modalParam =
-
-            new DeferredCloseDialogBox.ModalParam((object)CreateDialogBox.ModalResult.mrOk);
+            DeferredCloseDialogBox.ModalParam modalParam = new DeferredCloseDialogBox.ModalParam(CreateDialogBox.ModalResult.mrOk);
             // The dialog runs on its own thread, so this method blocks on BeforeClosing and not on
             // the dialog call itself.
             Thread threadCreateDialog = new Thread(new ParameterizedThreadStart(this.ShowDialogBox));
@@ -64,7 +62,7 @@ namespace Nano3Protection
             // released and sync restored below.
             if (modalParam.Result != null)
             {
-                if ((CreateDialogBox.ModalResult)(modalParam.Result) == CreateDialogBox.ModalResult.mrOk)
+                if ((CreateDialogBox.ModalResult)modalParam.Result == CreateDialogBox.ModalResult.mrOk)
                 {
                     // The first element of Param is taken to be the password string entered in the
                     // dialog.
